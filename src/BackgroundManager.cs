@@ -14,7 +14,7 @@ public class BackgroundManager : MonoBehaviour {
 			return;
 		}
 		
-		if (SlotMachineProgram.singleton.running3) {
+		if (SlotMachine.singleton.spinning) {
 			// Downward scroll is ten times the idle speed, 5 offset units per second.
 			yPos += Time.deltaTime * 10*speed;
 			// Wrapping keeps the offset between 0 and 1.

@@ -45,7 +45,7 @@ public class SlotMachine : MonoBehaviour {
   UserData userData;
   Bonus bonusScript;
 
-  bool spinning;
+  public bool spinning;
 	public float maxSpinSpeed = 1.0f;
 	float spinSpeed;
 
