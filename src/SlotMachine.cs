@@ -270,9 +270,8 @@ public class SlotMachine : MonoBehaviour {
   void PopulateFaceIcons() {
     foreach (ReelInfo r in reels) {
 
-      // The int overload of Random.Range excludes its upper bound, so the last slot is never
-      // picked as the centre.
-      r.selectedSlot = Random.Range(0, r.slotOrder.Length - 1);
+      // The int overload of Random.Range excludes its upper bound, so every slot can be the centre.
+      r.selectedSlot = Random.Range(0, r.slotOrder.Length);
 
       float factor = r.number * 2;
 
@@ -299,15 +298,15 @@ public class SlotMachine : MonoBehaviour {
   }
 
   /// <summary>
-  /// For each line, the icons across its five columns are counted. The line's value is set by the
-  /// highest count any icon reaches, even if those icons are not next to each other. A line needs 3
-  /// or more to be flagged as a winner, but a count of 2 still gives it a winningValue, which is
+  /// For each line bet on, the icons across its five columns are counted. The line's value is set by
+  /// the highest count any icon reaches, even if those icons are not next to each other. A line needs
+  /// 3 or more to be flagged as a winner, but a count of 2 still gives it a winningValue, which is
   /// paid.
   /// </summary>
   void CalculatePayout() {
     tempBonusState = 0;
 
-    for (int i = 0; i < lines.Length; i++) {
+    for (int i = 0; i < lineCount; i++) {
       lines[i].lineParent.SetActive(false);
       lines[i].winningValue = 0;
       lines[i].winner = false;
@@ -319,7 +318,7 @@ public class SlotMachine : MonoBehaviour {
       for (int winningCol = 0; winningCol < 5; winningCol++) {
         icons[ faceIcons[ lines[i].lineNumbers[winningCol] ] ].Amount++;
 
-        if (icons[ faceIcons[ lines[i].lineNumbers[winningCol] ] ].Amount == 2) {
+        if (icons[ faceIcons[ lines[i].lineNumbers[winningCol] ] ].Amount == 2 && !lines[i].winner) {
           lines[i].winningValue = icons[ faceIcons[lines[i].lineNumbers[winningCol]] ].xTwo * betAmounts [currentBet];
         }
         if (icons[ faceIcons[ lines[i].lineNumbers[winningCol] ] ].Amount == 3) {
@@ -346,9 +345,9 @@ public class SlotMachine : MonoBehaviour {
 
   void CheckFreeSpins(string Name, int amountToMultiply) {
 	  if (Name == "Scatter") {
-		// Three scatters on a line give scatterSize free spins, four give twice that, five give
-		// three times; with the default 10 that is 10, 20 or 30.
-		tempScatter += scatterSize * amountToMultiply;
+		// Called at the counts of three, four and five on the way, so three scatters on a line give
+		// scatterSize free spins, four give twice that, five three times; with 10, that is 10, 20 or 30.
+		tempScatter += scatterSize;
 	  }
 	}
 
@@ -387,7 +386,7 @@ public class SlotMachine : MonoBehaviour {
 
       float payout = 0;
       
-      // Only the first lineCount lines are paid, but payout was worked out for every line.
+      // Only the first lineCount lines are bet on, paid and worked out.
       for (int i = 0; i < lineCount; i++) {
         if (lines[i].winningValue > 0) {
           payout += lines[i].winningValue;
@@ -395,28 +394,27 @@ public class SlotMachine : MonoBehaviour {
           displayWinningEffects = true;
           oneTimeWinCondition = true;
         }
-        // Scatter and bonus checks sit inside the line loop. tempScatter is zeroed on the first
-        // pass, so it is added only once. BonusFade is started on every pass while tempBonusState
-        // stays above 0.
-        if (tempScatter > 0) {
-          scatterTimer = 2f;
-          freeSpins += tempScatter;
-          tempScatter = 0;
+      }
 
-          if (tempBonusState == 0) {
-            if (audioSources[3].isPlaying) {
-              audioSources[3].Stop();
-            }
-            if (audioInfo.Length > 3 && audioInfo[3].audioClip) {
-              audioSources[3].volume = audioInfo[3].audioVolume;
-              audioSources[3].PlayOneShot(audioInfo[3].audioClip);
-            }
+      // Free spins and the bonus round are settled once a spin, after the lines are paid.
+      if (tempScatter > 0) {
+        scatterTimer = 2f;
+        freeSpins += tempScatter;
+        tempScatter = 0;
+
+        if (tempBonusState == 0) {
+          if (audioSources[3].isPlaying) {
+            audioSources[3].Stop();
+          }
+          if (audioInfo.Length > 3 && audioInfo[3].audioClip) {
+            audioSources[3].volume = audioInfo[3].audioVolume;
+            audioSources[3].PlayOneShot(audioInfo[3].audioClip);
           }
         }
+      }
 
-        if (tempBonusState > 0) {
-          StartCoroutine(BonusFade());
-        }
+      if (tempBonusState > 0) {
+        StartCoroutine(BonusFade());
       }
 
       // oneTimeWinCondition is set above only on a winning line; if it stays false, the input lock

@@ -118,9 +118,9 @@ public class UserData : MonoBehaviour {
 
   public void AddExperience(float amount) {
     PlayerPrefs.SetFloat("Experience", currentExperience + amount);
-    // Compares the experience read this frame, before amount was added, so a level-up is noticed
-    // one spin late. Each level doubles the experience threshold: 1000, 2000, 4000.
-    if (currentExperience >= expToLevel) {
+    // The spin that reaches the threshold raises the level. Each level doubles the experience
+    // threshold: 1000, 2000, 4000.
+    if (currentExperience + amount >= expToLevel) {
       PlayerPrefs.SetInt("Level", currentLevel + 1);
       PlayerPrefs.SetFloat("LastLevelExperience", expToLevel);
       PlayerPrefs.SetFloat("ExperienceToLevel", expToLevel * expLevelMultiplier);
