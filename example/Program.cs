@@ -133,7 +133,7 @@ public static class SlotsGame2D {
       u.coinsReadout.text, u.levelReadout.text, u.levelExpReadout.text, u.levelExpProgress.Value, m.betsReadout.text,
       m.linesReadout.text, m.totalBetsReadout.text, m.winingsReadout.text, m.freeSpinsGui.activeSelf ? m.freeSpinsReadout.text : "");
     for (int row = 1; row >= -1; row--) {
-      s.AppendLine("  " + string.Join(" ", m.reels.Select(r => r.reel.elements.First(e => Math.Abs(e.localPosition.y - row) < .5f).name.PadRight(8))));
+      s.AppendLine("  " + string.Join(" ", m.reels.Select(r => r.reel.elements.First(e => Math.Abs(e.localPosition.y - row) <= .5f).name.PadRight(8))));
     }
     GameObject[] panels = { m.payTable, m.incentivizedPane, u.settingsPanel, m.freeSpinsGui, m.bonusWord };
     AppCustomizer app = GameObject.Find("AppCustomizer").GetComponent<AppCustomizer>();
