@@ -161,9 +161,8 @@ public static class SlotsGame2D {
     } else if (w[0] != "click" && w[0] != "key") {
       // What a tk2dUI button does: calls the method on the component of that object that has it.
       BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-      Component c = GameObject.Find(w[0]).GetComponents<Component>().First(k => k.GetType().GetMethod(w[1], any) != null);
-      MethodInfo method = c.GetType().GetMethod(w[1], any);
-      result = method.Invoke(c, method.GetParameters().Select(p => Convert.ChangeType(w[2], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+      var call = GameObject.Find(w[0]).GetComponents<Component>().Select(c => new { c, method = c.GetType().GetMethod(w[1], any) }).First(k => k.method != null);
+      result = call.method.Invoke(call.c, call.method.GetParameters().Select(p => Convert.ChangeType(w[2], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
     }
     Host.Frame(Step, w[0] == "click", w[0] == "key" ? Enum.Parse<KeyCode>(w[1]) : KeyCode.None);
     return result;
