@@ -77,7 +77,7 @@ public class UserData : MonoBehaviour {
 
       //for big gains
       float difference = coins - fluxCoins;
-      if (difference < 499 && difference >= 100) {
+      if (difference < 500 && difference >= 100) {
         speedMultiplier = 150f;
       }
       if (difference >= 500) {
@@ -111,16 +111,16 @@ public class UserData : MonoBehaviour {
     if (increment) {
       PlayerPrefs.SetFloat("Coins", PlayerPrefs.GetFloat("Coins") + amount);
     } else {
-      PlayerPrefs.SetFloat("Coins", coins + amount);
+      PlayerPrefs.SetFloat("Coins", PlayerPrefs.GetFloat("Coins") + amount);
       fluxCoins = PlayerPrefs.GetFloat("Coins");
     }
   }
 
   public void AddExperience(float amount) {
-    PlayerPrefs.SetFloat("Experience", currentExperience + amount);
+    PlayerPrefs.SetFloat("Experience", PlayerPrefs.GetFloat("Experience") + amount);
     // The spin that reaches the threshold raises the level. Each level doubles the experience
     // threshold: 1000, 2000, 4000.
-    if (currentExperience + amount >= expToLevel) {
+    if (PlayerPrefs.GetFloat("Experience") >= expToLevel) {
       PlayerPrefs.SetInt("Level", currentLevel + 1);
       PlayerPrefs.SetFloat("LastLevelExperience", expToLevel);
       PlayerPrefs.SetFloat("ExperienceToLevel", expToLevel * expLevelMultiplier);
