@@ -228,7 +228,7 @@ public class SlotMachine : MonoBehaviour {
   void SetCoinsManually(int coins) {
     // Coins live in PlayerPrefs; UserData re-reads them each frame. fluxCoins takes the old cached
     // value here, so the readout drops at once instead of counting.
-    PlayerPrefs.SetFloat("Coins", (float)coins);
+    PlayerPrefs.SetFloat("Coins", coins);
     userData.fluxCoins = userData.coins;
   }
 
@@ -633,8 +633,7 @@ public class SlotMachine : MonoBehaviour {
 
   void GuiRefresh() {
     betsReadout.text = betAmounts[currentBet].ToString();
-    float f = betAmounts[currentBet]*lineCount;
-    totalBetsReadout.text = f.ToString();
+    totalBetsReadout.text = (betAmounts[currentBet]*lineCount).ToString();
     winingsReadout.text = currentWinnings.ToString();
     linesReadout.text = lineCount.ToString();
 
